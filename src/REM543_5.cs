@@ -713,10 +713,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		private string splitOrderNumber(string ordernumber, int tokenIndex)
 		{
 			string token = "";
-			// A number shorter than seven characters is padded to 15 with "X" so every token can
-			// be cut; a number of 7 to 14 characters is not padded and the later Substring calls
-			// throw.
-			if (ordernumber.Length < 7)
+			// A number shorter than 15 characters is padded to 15 with "X" so every token can be
+			// cut.
+			if (ordernumber.Length < 15)
 				ordernumber = ordernumber.PadRight(15, 'X');
 
 			switch (tokenIndex)
