@@ -111,6 +111,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 			if (isFrame)
 				importVerb.Visible = false;
 			verbs.Add(importVerb);
+			PCMVerb exportVerb = new PCMVerb(resourceManager.GetString("export"));
+			exportVerb.Click += new PCMVerbEventHandler(export_Click);
+			verbs.Add(exportVerb);
 
 			if (isFrame)
 			{

@@ -28,16 +28,22 @@ namespace DRAVEVIO.PCM.PCMConfigurationWizard
 		{
 			this.nso = nso;
 			Text = "Configuration wizard: " + nso.Caption;
+			Label functionBlocksLabel = new Label();
+			functionBlocksLabel.Text = "Function blocks, one a line:";
+			functionBlocksLabel.SetBounds(10, 10, 260, 18);
 			functionBlocks.Name = "functionBlocks";
 			functionBlocks.Multiline = true;
-			functionBlocks.SetBounds(10, 10, 260, 120);
+			functionBlocks.SetBounds(10, 30, 260, 120);
+			Label mimicFileLabel = new Label();
+			mimicFileLabel.Text = "Mimic file (optional):";
+			mimicFileLabel.SetBounds(10, 160, 260, 18);
 			mimicFile.Name = "mimicFile";
-			mimicFile.SetBounds(10, 140, 260, 20);
+			mimicFile.SetBounds(10, 180, 260, 20);
 			finish.Text = "Finish";
-			finish.SetBounds(190, 170, 80, 25);
+			finish.SetBounds(190, 210, 80, 25);
 			finish.Click += new EventHandler(finish_Click);
-			ClientSize = new System.Drawing.Size(280, 205);
-			Controls.AddRange(new Control[] { functionBlocks, mimicFile, finish });
+			ClientSize = new System.Drawing.Size(280, 245);
+			Controls.AddRange(new Control[] { functionBlocksLabel, functionBlocks, mimicFileLabel, mimicFile, finish });
 		}
 
 		public Crownwood.DotNetMagic.Controls.Status EnableNextButton

@@ -132,9 +132,9 @@ public class ObjectTypeTests
 	}
 
 	[Theory]
-	[InlineData("PCM600", DataStructureType.PLANT, "Import configuration (hidden)|Configuration wizard")]
-	[InlineData("PCMFRAME", DataStructureType.COMMUNICATION, "Configuration wizard")]
-	[InlineData("COM_610", DataStructureType.PLANT, "Import configuration")]
+	[InlineData("PCM600", DataStructureType.PLANT, "Import configuration (hidden)|Export configuration|Configuration wizard")]
+	[InlineData("PCMFRAME", DataStructureType.COMMUNICATION, "Export configuration|Configuration wizard")]
+	[InlineData("COM_610", DataStructureType.PLANT, "Import configuration|Export configuration")]
 	public void VerbsDependOnProductAndStructure(string product, DataStructureType structure, string expected)
 	{
 		REM543_5 objectType;
