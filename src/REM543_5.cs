@@ -890,7 +890,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				// parent IED's object type. Any failure yields "", so paths built from it become
 				// relative.
 				string location = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location.ToString();
-				location = location.Substring(0, location.LastIndexOf("\\"));
+				location = Path.GetDirectoryName(location);
 				directory = Path.Combine(location, "Parameters");
 			}
 			catch
@@ -976,9 +976,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 			string languageSupport = Path.Combine(GetDescriptionFileDirectory(nso), "Language Support");
 			string directory = Path.Combine(languageSupport, GetLanguage());
 
-			// The first check looks for the resources file in the language folder itself; when it
-			// is missing, that is reported and EN is used.
-			if (!File.Exists(Path.Combine(directory, baseName + ".resources")))
+			// The first check looks for the resources file in the language's standard folder; when
+			// it is missing, that is reported and EN is used.
+			if (!File.Exists(Path.Combine(Path.Combine(directory, GetStandard()), baseName + ".resources")))
 			{
 				new PCMToolMessage(resourceManager.GetString("languageNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
 					DRAVEVIO.PCM.Utility.Logging.Category.Information, "", nso.Caption);
@@ -988,7 +988,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 			directory = Path.Combine(directory, GetStandard());
 			if (!File.Exists(Path.Combine(directory, baseName + ".resources")))
 			{
-				new PCMToolMessage(resourceManager.GetString("standardNotSupported") + ": " + GetLanguage() + ". " + resourceManager.GetString("defaulting"),
+				new PCMToolMessage(resourceManager.GetString("standardNotSupported") + ": " + GetStandard() + ". " + resourceManager.GetString("defaulting"),
 					DRAVEVIO.PCM.Utility.Logging.Category.Information, "", nso.Caption);
 				directory = Path.Combine(directory, "IEC");
 			}
@@ -1001,7 +1001,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		private string ResolveLNResourceDirectory(IPCMNavigatorStructureObject nso, string baseName)
 		{
 			string directory = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), GetLanguage());
-			if (!File.Exists(Path.Combine(directory, baseName + ".resources")))
+			if (!File.Exists(Path.Combine(Path.Combine(directory, GetStandard()), baseName + ".resources")))
 				directory = Path.Combine(Path.Combine(GetDescriptionFileDirectory(nso), "Language Support"), "EN");
 
 			directory = Path.Combine(directory, GetStandard());
@@ -1303,10 +1303,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 			try
 			{
-				if (nso.Dso.HasProperty("FunctionID"))
-					functionId = (string)nso.Dso.GetPropertyValue("FunctionID");
-				if (nso.Dso.HasProperty("FunctionRevision"))
-					functionRevision = (string)nso.Dso.GetPropertyValue("FunctionRevision");
+				if (nso.Dso.HasProperty("FunctionID", "DRAVEVIOParameterDataPropertyTable"))
+					functionId = (string)nso.Dso.GetPropertyValue("FunctionID", "DRAVEVIOParameterDataPropertyTable");
+				if (nso.Dso.HasProperty("FunctionRevision", "DRAVEVIOParameterDataPropertyTable"))
+					functionRevision = (string)nso.Dso.GetPropertyValue("FunctionRevision", "DRAVEVIOParameterDataPropertyTable");
 			}
 			catch
 			{
@@ -1438,7 +1438,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				if (!Directory.Exists(mappingDirectory))
 				{
 					mappingDirectory = Path.Combine(Path.Combine(languageSupport, "en"), "IEC");
-					new PCMToolException("The language (en) or standard (" + standard + ") is not supported. Returning defaults.");
+					new PCMToolException("The language (" + culture.Name + ") or standard (" + standard + ") is not supported. Returning defaults.");
 				}
 
 				try
