@@ -42,8 +42,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REM
 						continue;
 					// The revision follows the last "_", as function IDs may hold one too.
 					int split = functionBlock.LastIndexOf("_");
-					IPCMNavigatorStructureObject function = nso.AddChild(functionBlock.Substring(0, split), functionType);
-					function.Dso.SetPropertyValue("FunctionID", functionBlock.Substring(0, split));
+					string functionId = functionBlock.Substring(0, split);
+					IPCMNavigatorStructureObject function = nso.AddChild(functionId, functionType);
+					function.Dso.SetPropertyValue("FunctionID", functionId);
 					function.Dso.SetPropertyValue("FunctionRevision", functionBlock.Substring(split + 1));
 				}
 
