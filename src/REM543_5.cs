@@ -486,22 +486,22 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							if (typeName.Equals("REM543"))
 							{
 								if ((int)RevisionREM543 == index) changed = false;
-								if (index > 3) index = (int)RevisionREM543;
+								if (index > (int)REM543Revision.C) index = (int)RevisionREM543;
 							}
 							else if (typeName.Equals("REM543R"))
 							{
 								if ((int)RevisionREM543R == index) changed = false;
-								if (index > 2) index = (int)RevisionREM543R;
+								if (index > (int)REM543RRevision.B) index = (int)RevisionREM543R;
 							}
 							else if (typeName.Equals("REM545"))
 							{
 								if ((int)RevisionREM545 == index) changed = false;
-								if (index > 2) index = (int)RevisionREM545;
+								if (index > (int)REM545Revision.B) index = (int)RevisionREM545;
 							}
 							else if (typeName.Equals("REM545R"))
 							{
 								if ((int)RevisionREM545R == index) changed = false;
-								if (index > 2) index = (int)RevisionREM545R;
+								if (index > (int)REM545RRevision.B) index = (int)RevisionREM545R;
 							}
 
 							if (changed)
@@ -634,11 +634,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 		private int getTypeEnumIndex(string searchItem)
 		{
-			// These numbers are the REMType values.
-			if (searchItem.Equals("REM543")) return 1;
-			if (searchItem.Equals("REM543R")) return 2;
-			if (searchItem.Equals("REM545")) return 3;
-			if (searchItem.Equals("REM545R")) return 4;
+			if (searchItem.Equals("REM543")) return (int)REMType.REM543;
+			if (searchItem.Equals("REM543R")) return (int)REMType.REM543R;
+			if (searchItem.Equals("REM545")) return (int)REMType.REM545;
+			if (searchItem.Equals("REM545R")) return (int)REMType.REM545R;
 			return -1;
 		}
 
@@ -666,8 +665,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 		private int getFunctionalityEnumIndex(string searchItem)
 		{
-			if (searchItem.Equals("M")) return 1;
-			if (searchItem.Equals("G")) return 2;
+			if (searchItem.Equals("M")) return (int)FunctionalityLevelEnum.M;
+			if (searchItem.Equals("G")) return (int)FunctionalityLevelEnum.G;
 			return -1;
 		}
 
@@ -1762,9 +1761,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		[Flags]
 		public enum REMType
 		{
-			/// <summary>
-			/// getTypeEnumIndex returns these values, so they must stay 1 to 4 in this order.
-			/// </summary>
 			REM543 = 1,
 			REM543R = 2,
 			REM545 = 3,
