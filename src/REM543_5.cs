@@ -35,7 +35,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		private REM545RRevision revisionREM545R = REM545RRevision.B;
 		private DRAVEVIO.PCM.ObjectTypes.FI.REM.Import import = new DRAVEVIO.PCM.ObjectTypes.FI.REM.Import();
 		private IPCMKernel kernel = null;
-		private bool depracated = true;
+		private bool deprecated = true;
 		private DisplaySupportEnum displaySupport = DisplaySupportEnum.A;
 		private SensorSupportEnum sensorSupport = SensorSupportEnum.A;
 		private AuxilaryVoltageEnum auxilaryVoltage = AuxilaryVoltageEnum.A;
@@ -62,10 +62,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		public void Initialize(IPCMKernel ker)
 		{
 			kernel = ker;
-			// Only PCM600 and PCMFRAME hosts clear depracated, which stops PropertyChange from
+			// Only PCM600 and PCMFRAME hosts clear deprecated, which stops PropertyChange from
 			// switching revision visibility.
 			if (ker.ProductID == "PCM600" || ker.ProductID == "PCMFRAME")
-				depracated = false;
+				deprecated = false;
 		}
 
 		[Browsable(false)]
@@ -256,9 +256,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				else
 				{
 					// kernel must have been set by Initialize or ObjectCreate. Revision visibility
-					// is switched here only while depracated is still true and the host is COM_610
-					// or CET_SPAZC40X; InitializePropertyAttributes clears depracated.
-					if (depracated && (kernel.ProductID == "COM_610" || kernel.ProductID == "CET_SPAZC40X"))
+					// is switched here only while deprecated is still true and the host is COM_610
+					// or CET_SPAZC40X; InitializePropertyAttributes clears deprecated.
+					if (deprecated && (kernel.ProductID == "COM_610" || kernel.ProductID == "CET_SPAZC40X"))
 						ShowRevisionOf((DRAVEVIO.PCM.Data.PropertyBag)selectedNso.Dso.GetPropertyTable(), newPropertyValue.ToString().ToUpper());
 
 					if (selectedNso.Dso.HasProperty("SCLIedType"))
@@ -1282,7 +1282,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 		{
 			// Hosts that call this hook get revision visibility set here once, and PropertyChange
 			// no longer switches it.
-			depracated = false;
+			deprecated = false;
 			if (dso.HasProperty("IEDType"))
 				ShowRevisionOf((DRAVEVIO.PCM.Data.PropertyBag)dso.GetPropertyTable(), dso.GetPropertyValue("IEDType").ToString().ToUpper());
 		}

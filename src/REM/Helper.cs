@@ -7,18 +7,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI.REM
         public static string GetInnerErrors(Exception exception)
         {
             // A null exception, or one whose messages are all empty, returns an empty string.
-            string tmp = "";
+            string messages = "";
             while (exception != null)
             {
                 // The first non-empty message gets a trailing newline and later ones a leading
                 // one, so a blank line follows it.
-                if (tmp.Equals("") && !exception.Message.Equals(""))
-                    tmp = exception.Message + "\n";
+                if (messages.Equals("") && !exception.Message.Equals(""))
+                    messages = exception.Message + "\n";
                 else if(!exception.Message.Equals(""))
-                    tmp = tmp + "\n" + exception.Message;
+                    messages = messages + "\n" + exception.Message;
                 exception = exception.InnerException;
             }
-            return tmp;
+            return messages;
         }
     }
 }
