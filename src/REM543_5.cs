@@ -888,7 +888,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				// Description files live in a "Parameters" folder beside the assembly of the
 				// parent IED's object type. Any failure yields "", so paths built from it become
 				// relative.
-				string location = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location.ToString();
+				string location = nso.Kernel.GetObjectTypeDescriptorInstance(GetParentIEDNso(nso).PCMObjectType.Name).GetType().Assembly.Location;
 				location = Path.GetDirectoryName(location);
 				directory = Path.Combine(location, "Parameters");
 			}
