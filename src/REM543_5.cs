@@ -533,7 +533,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 					case 3:
 						index = getHardwareEnumIndex(token);
-						if (index < 0 && !token.Equals("XXX"))
+						if (!Enum.IsDefined(typeof(HardwareNumberEnum), index) && !token.Equals("XXX"))
 							MarkOrderNumberInvalid(selectedNso);
 						else if (!token.Equals("XXX") && !token.Equals(HardwareNumber.ToString().Substring(1, 3)))
 							selectedNso.Dso.SetPropertyValue("HardwareNumber", (HardwareNumberEnum)index);
@@ -541,7 +541,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 					case 4:
 						index = getAlphabetEnumIndex(token);
-						if (index < 0 && !token.Equals("X"))
+						if (!Enum.IsDefined(typeof(AuxilaryVoltageEnum), index) && !token.Equals("X"))
 							MarkOrderNumberInvalid(selectedNso);
 						else if (!token.Equals(AuxiliarVoltage.ToString()) && !token.Equals("X"))
 							selectedNso.Dso.SetPropertyValue("AuxiliarVoltage", (alphabetEnum)index);
@@ -549,7 +549,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 					case 6:
 						index = getAlphabetEnumIndex(token);
-						if (index < 0 && !token.Equals("X"))
+						if (!Enum.IsDefined(typeof(SensorSupportEnum), index) && !token.Equals("X"))
 							MarkOrderNumberInvalid(selectedNso);
 						else if (!token.Equals(SensorSupport.ToString()) && !token.Equals("X"))
 							selectedNso.Dso.SetPropertyValue("SensorSupport", (alphabetEnum)index);
@@ -557,7 +557,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 
 					case 7:
 						index = getAlphabetEnumIndex(token);
-						if (index < 0 && !token.Equals("X"))
+						if (!Enum.IsDefined(typeof(DisplaySupportEnum), index) && !token.Equals("X"))
 							MarkOrderNumberInvalid(selectedNso);
 						else if (!token.Equals(DisplaySupport.ToString()) && !token.Equals("X"))
 							selectedNso.Dso.SetPropertyValue("DisplaySupport", (alphabetEnum)index);
