@@ -1054,14 +1054,20 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				}
 
 				ArrayList parameters = new ArrayList();
-				while (reader.Read())
+				try
 				{
-					// Only commonSA:Parameter start elements are taken; ReadInnerXml moves the
-					// reader past the element.
-					if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
-						parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources));
+					while (reader.Read())
+					{
+						// Only commonSA:Parameter start elements are taken; ReadInnerXml moves the
+						// reader past the element.
+						if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
+							parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources));
+					}
 				}
-				reader.Close();
+				finally
+				{
+					reader.Close();
+				}
 				return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
 			}
 			else
@@ -1112,7 +1118,10 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				}
 			}
 			else
+			{
 				new PCMToolException(resourceManager.GetString("invalidPath"));
+				return null;
+			}
 
 			PST.MenuBuilder builder = new PST.MenuBuilder();
 			IParameterMenu menu = builder.GetMenu(document, parameterResources);
@@ -1338,12 +1347,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				}
 
 				ArrayList parameters = new ArrayList();
-				while (reader.Read())
+				try
 				{
-					if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
-						parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources));
+					while (reader.Read())
+					{
+						if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
+							parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources));
+					}
 				}
-				reader.Close();
+				finally
+				{
+					reader.Close();
+				}
 				return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
 			}
 			return null;
@@ -1453,6 +1468,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 							if (!descriptions.Contains(entries.Key))
 								descriptions.Add(entries.Key, entries.Value);
 						}
+						reader.Close();
 					}
 				}
 				catch (Exception ex)
@@ -1653,12 +1669,18 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 				}
 
 				ArrayList parameters = new ArrayList();
-				while (reader.Read())
+				try
 				{
-					if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
-						parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources, nso));
+					while (reader.Read())
+					{
+						if (reader.Prefix.Equals("commonSA") && reader.LocalName.Equals("Parameter") && reader.NodeType != XmlNodeType.EndElement)
+							parameters.Add(new PST.ParameterData(reader.GetAttribute("cases"), reader.ReadInnerXml(), parameterResources, nso));
+					}
 				}
-				reader.Close();
+				finally
+				{
+					reader.Close();
+				}
 				return (IParameterTypeData[])parameters.ToArray(typeof(IParameterTypeData));
 			}
 			return null;

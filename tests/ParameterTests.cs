@@ -110,7 +110,7 @@ public class ParameterTests : IDisposable
 		string reports = Helpers.Reports(() =>
 		{
 			Assert.Null(objectType.GetParameters(function));
-			Assert.Equal("Unknown", objectType.GetMenu(function).Caption);
+			Assert.Null(objectType.GetMenu(function));
 		});
 		Assert.Contains("Standard not supported: IEC.", reports);
 		Assert.Contains("Error: The parameter description or its texts were not found.", reports);

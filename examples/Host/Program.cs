@@ -94,7 +94,9 @@ namespace Host
 					foreach (IParameterTypeData parameter in parameters)
 						Console.WriteLine("  Parameter: " + parameter.Name + " \"" + parameter.Caption + "\" = " + parameter.Value);
 				}
-				Console.WriteLine("  Menu: " + objectType.GetMenu(function).Caption);
+				IParameterMenu menu = objectType.GetMenu(function);
+				if (menu != null)
+					Console.WriteLine("  Menu: " + menu.Caption);
 			}
 			foreach (PCMDocumentVerb verb in objectType.GetDocumentVerbs(ied))
 				Console.WriteLine("Document: " + verb.Text + " " + verb.Path);
